@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component only.
+/// </summary>
+public class DummyPointer : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+}
