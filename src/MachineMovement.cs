@@ -39,6 +39,8 @@ public class MachineMovement : MonoBehaviour {
 		temp = false;
 		isWeldOne = false;
 		isWeldTwo = false;
+		weldCount = 0;
+		weldTimer = 0;
 		if(machineType == MachineType.Attachment){
 			
 		}else if(machineType == MachineType.Dry){

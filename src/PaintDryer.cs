@@ -14,6 +14,7 @@ public class PaintDryer : MonoBehaviour {
 	/// Shows all child effects for the duration of the step.
 	/// </summary>
 	void OnEnable(){
+		filler_timer = 0;
 		for(int i=0;i<transform.childCount;i++){
 			transform.GetChild(i).gameObject.SetActive(true);
 		}
