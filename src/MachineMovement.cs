@@ -77,12 +77,12 @@ public class MachineMovement : MonoBehaviour {
 		_base.transform.Rotate(Vector3.up,speed * Time.deltaTime * baseRotValue);
 		// Euler z runs from 0 to 360; values above 180 are mapped to negative, so 350 becomes -10
 		// and can be compared with minRotation.
-		var tmp = arm.transform.localEulerAngles.z + verticalValue * speed * Time.deltaTime;
-		tmp = tmp > 180 ? tmp - 360 :tmp;
+		var armAngle = arm.transform.localEulerAngles.z + verticalValue * speed * Time.deltaTime;
+		armAngle = armAngle > 180 ? armAngle - 360 :armAngle;
 		// A move that would leave the range is dropped rather than clamped, so the arm stops short
 		// of the limit.
-		if (tmp >= minRotation && tmp <= maxRotation) {
-			arm.transform.localEulerAngles = new Vector3 (arm.transform.localEulerAngles.x, arm.transform.localEulerAngles.y, tmp);
+		if (armAngle >= minRotation && armAngle <= maxRotation) {
+			arm.transform.localEulerAngles = new Vector3 (arm.transform.localEulerAngles.x, arm.transform.localEulerAngles.y, armAngle);
 		}
 		if(machineType == MachineType.Attachment){
 			if(!temp){
