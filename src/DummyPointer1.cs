@@ -7,7 +7,7 @@ using UnityEngine;
 public class DummyPointer1 : MonoBehaviour {
 	public GameObject pointer;
 	public GameObject car;
-	private bool isTrigger;
+	private bool isSnapped;
 	// Use this for initialization
 	void Start () {
 	
@@ -16,7 +16,7 @@ public class DummyPointer1 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// The flag and the deactivation together make the snap happen once.
-		if(!isTrigger){
+		if(!isSnapped){
 			if(Vector3.Distance(transform.position,car.transform.position) < 0.3f){
 				car.transform.parent = GameManager.instance.Belt.transform;
 				car.transform.localPosition = new Vector3(-0.04899979f,-0.3320008f,0.09400015f);
@@ -25,7 +25,7 @@ public class DummyPointer1 : MonoBehaviour {
 				car.transform.SetSiblingIndex(1);
 				GameManager.instance.currentTask++;
 				GameManager.instance.activatingTasks();
-				isTrigger = true;
+				isSnapped = true;
 				gameObject.SetActive(false);
 			}
 		}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PartsAttachment : MonoBehaviour {
 	public GameObject attachedPart;
-	bool isActive;
+	bool isPlaced;
 	// Use this for initialization
 	void Start () {
 		// Only the part whose sibling index matches the current task's part gets the glowing
@@ -15,7 +15,7 @@ public class PartsAttachment : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(!isActive){
+		if(!isPlaced){
 		// The part counts as placed once within 0.5 units. The loose part is hidden and the task
 		// moves on once.
 		if(Vector3.Distance(transform.position, attachedPart.transform.position) < 0.5f){
@@ -23,7 +23,7 @@ public class PartsAttachment : MonoBehaviour {
 				GameManager.instance.currentTask++;
 				GameManager.instance.activatingTasks();
 				this.enabled = false;
-				isActive = true;
+				isPlaced = true;
 				}
 		}
 	}
