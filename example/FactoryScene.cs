@@ -233,7 +233,7 @@ public static class FactoryScene {
 			"objective: " + ui.objectiveText.text,
 			"task text: " + ui.currentTaskObjectiveText.text + (ui.currentTaskObjectiveText.gameObject.activeSelf ? "" : " (hidden)"),
 			"belt z: " + gm.Belt.transform.position.z.ToString("F2", CultureInfo.InvariantCulture),
-			"sounds playing: " + (string.Join(" ", Enumerable.Range(0, 9).Where(i => sound.sounds[i].isPlaying)) + (sound.clickSound.isPlaying ? " click" : "")).Trim() + (sound.clickSound.mute ? " (muted)" : ""),
+			"sounds playing: " + (string.Join(" ", Enumerable.Range(0, sound.sounds.Length).Where(i => sound.sounds[i].isPlaying)) + (sound.clickSound.isPlaying ? " click" : "")).Trim() + (sound.clickSound.mute ? " (muted)" : ""),
 			"time scale: " + Time.timeScale,
 			"camera: " + Camera.main.GetComponent<VehicleCameraController>().mode,
 			"LevelNumber: " + PlayerPrefs.GetInt("LevelNumber"),
